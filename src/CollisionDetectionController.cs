@@ -156,7 +156,7 @@ public class CollisionDetectionController : MonoBehaviour {
 			// AR Powerful Panel Wheel Loader	
 			case "WL_PowerfulAnimation":
 				Debug.Log("Touched the Powerful Wheel Loader");
-				GoogleAnalyticsTrackEvent("Touches", "Wheel Loader - Powerful", "Triggered Simple Wheel Loader Animated Sequence");
+				GoogleAnalyticsTrackEvent("Touches", "Wheel Loader - Powerful", "Triggered Powerful Wheel Loader Animated Sequence");
 				StartCoroutine("AnimateObject", o);
 				break;
 

@@ -47,11 +47,11 @@ public class Panel : MonoBehaviour {
 	}
 
 	void OnEnable () {
-		BravatecEventManager.OnARTapEvent += OnARTapEvent;
+		MarxentEventManager.OnARTapEvent += OnARTapEvent;
 	}
 
 	void OnDisable () {
-		BravatecEventManager.OnARTapEvent -= OnARTapEvent;
+		MarxentEventManager.OnARTapEvent -= OnARTapEvent;
 	}
 
 	void OnARTapEvent (GameObject g) {
