@@ -40,7 +40,6 @@ namespace UnityEngine {
 		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator -(Vector3 a, Vector3 b) { return a + -b; }
 		public static Vector3 operator -(Vector3 a) { return a * -1; }
 		public static Vector3 operator *(Vector3 a, float f) { return new Vector3(a.x * f, a.y * f, a.z * f); }
 		public static Vector3 operator /(Vector3 a, float f) { return a * (1 / f); }
