@@ -147,7 +147,7 @@ public static class Program {
 		AnimationClip sequence = Clip(6, WrapMode.Once);
 		sequence.AddEvent(new AnimationEvent { time = 3, functionName = "FadeInObjectsEvent" });
 		sequence.AddEvent(new AnimationEvent { time = 6, functionName = "PlayAnimationLoop" });
-		Animate(model, sequence, "PowerfulAnimation").AddClip(Clip(2, WrapMode.Loop), "PowerfulAnimationLooping");
+		Animate(model, sequence, side + "Animation").AddClip(Clip(2, WrapMode.Loop), "PowerfulAnimationLooping");
 		model.AddComponent<AudioSource>().clip = Sound(side + "Narration", 8);
 		GameObject master = Make(side + "MasterNull", side + "MasterNull", model, left + 150, 300);
 		string[] names = { "CSR_Part1_blue_1", "CSR_Part2_Red", "CSR_Part3_Green", "CSRPart3_DEFinjector" };

@@ -57,7 +57,7 @@ public class CollisionDetectionController : MonoBehaviour {
 			case "Simple":
 				Debug.Log("Setting reference to " + pName);
 				simplePanel = p;
-				currPanel = powerfulPanel;
+				currPanel = simplePanel;
 				break;
 			}
 		}

@@ -63,7 +63,7 @@ public class InteractiveObject : MonoBehaviour {
 				g.animation.clip = clip;
 			} else if(g.tag == "SimpleObject") {
 				Debug.Log("Set clip to Simple Animation");
-				clip = g.animation.GetClip("PowerfulAnimation");
+				clip = g.animation.GetClip("SimpleAnimation");
 				g.animation.clip = clip;
 			} else if(g.tag == "WheelLoader") {
 				if(g.name == "WL_PowerfulAnimation") {
@@ -83,7 +83,7 @@ public class InteractiveObject : MonoBehaviour {
 			clip = g.animation.GetClip("PowerfulAnimation");
 			g.animation.clip = clip;
 		} else if(g.tag == "SimpleObject") {
-			clip = g.animation.GetClip("PowerfulAnimation");
+			clip = g.animation.GetClip("SimpleAnimation");
 			g.animation.clip = clip;
 		} else if(g.tag == "WheelLoader") {
 			if(g.name == "WL_PowerfulAnimation") {
@@ -160,7 +160,7 @@ public class InteractiveObject : MonoBehaviour {
 		gameObject.animation.Stop();
 		
 		// Reset clip to the first animation on load, so that if we run the animation should play first and then second sequence loops.
-		clip = animation.GetClip("PowerfulAnimation");
+		clip = animation.GetClip(tag == "SimpleObject" ? "SimpleAnimation" : "PowerfulAnimation");
 		gameObject.animation.clip = clip;
 		
 		TrailRenderer[] trails = gameObject.GetComponentsInChildren<TrailRenderer>();

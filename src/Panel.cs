@@ -285,7 +285,7 @@ public class Panel : MonoBehaviour {
 	void HighlightComponent (string panel, float _delay, float _time){
 		if(panel == "Powerful"){
 			foreach(GameObject g in objects){
-				if(g.name == "CSR_Part1_blue_1"){
+				if(g.transform.parent.tag == "PowerfulMasterNull" && g.name == "CSR_Part1_blue_1"){
 					Debug.Log ("Starting fade sequence on: " + g.name);
 					g.GetComponent<VisibilityController>().shouldBeVisible = true;
 					g.GetComponent<FadeObjectInOut>().FadeIn();
@@ -294,7 +294,7 @@ public class Panel : MonoBehaviour {
 		}
 		else if (panel == "Simple") {
 			foreach(GameObject g in objects){
-				if(g.name == "CSR_Part1_blue_1"){
+				if(g.transform.parent.tag == "SimpleMasterNull" && g.name == "CSR_Part1_blue_1"){
 					Debug.Log ("Starting fade sequence on: " + g.name);
 					g.GetComponent<VisibilityController>().shouldBeVisible = true;
 					g.GetComponent<FadeObjectInOut>().FadeIn();

@@ -24,7 +24,7 @@ public class ResolutionSwitchController : MonoBehaviour {
 	public UILabel screenWidthLabel;
 	public UILabel screenHeightLabel;
 	private UIRoot mRoot;
-	private UITexture[] mTextures;
+	private UITexture[] mTextures = new UITexture[0];
 	public bool disableInEditor = true;
 	public int HDResolutionCutOff = 960; //minimum resolution for switching to HD atlas & fonts
 	public int SHDResolutionCutOff = 2048; //minimum resolution for switching to SHD atlas & fonts

@@ -20,8 +20,7 @@ ITrackableEventHandler {
 		{
 			this.mTrackableBehaviour.RegisterTrackableEventHandler(this);
 		} 
-		// Starts hidden until Vuforia reports detection. This logs mTrackableBehaviour's name, so
-		// it throws if that component is missing.
+		// Starts hidden until Vuforia reports detection.
 		OnTrackingLost ();
 	}
 	
@@ -95,6 +94,6 @@ ITrackableEventHandler {
 			component.enabled = false;
 		}
 		
-		Debug.Log ("Trackable " + mTrackableBehaviour.TrackableName + " lost");
+		Debug.Log ("Trackable " + (mTrackableBehaviour ? mTrackableBehaviour.TrackableName : name) + " lost");
 	}
 }

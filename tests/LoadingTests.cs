@@ -62,18 +62,20 @@ public class LoadingTests : AppTest {
 
 	[Fact]
 	public void MissingArtThrowsAndTheEditorChangesNothing() {
-		Screen.height = 800;
-		Program.BuildARScene();
-		Get<ResolutionSwitchController>("UI Root").SDAtlasName = "Missing";
-		Engine.Frame();
-		Assert.Contains("NullReferenceException: Object reference not set to an instance of an object.", Log);
-
-		Engine.Reset();
 		Application.isEditor = true;
 		Screen.height = 1200;
 		Program.BuildARScene();
 		Engine.Frame();
 		Assert.Null(Get<ResolutionSwitchController>("UI Root").ReferenceAtlas.replacement);
 		Assert.Equal(720, Get<UIRoot>("UI Root").manualHeight);
+		Get<ResolutionSwitchController>("UI Root").enabled = false;
+		Assert.DoesNotContain("Exception", Log);
+
+		Engine.Reset();
+		Screen.height = 800;
+		Program.BuildARScene();
+		Get<ResolutionSwitchController>("UI Root").SDAtlasName = "Missing";
+		Engine.Frame();
+		Assert.Contains("NullReferenceException: Object reference not set to an instance of an object.", Log);
 	}
 }

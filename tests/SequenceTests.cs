@@ -25,6 +25,10 @@ public class SequenceTests : AppTest {
 		Assert.Equal("PowerfulAnimation", model.animation.clip.name);
 		Assert.True(controller.enableRays);
 		Assert.True(model.renderer.material.color.a > 0);
+		GameObject simpleModel = Program.Find("Simple_Animation");
+		Do("track SimpleImageTarget TRACKED", "tap Simple_Animation", "wait 8.2", "tap Simple_Animation");
+		Assert.True(simpleModel.animation.isPlaying);
+		Assert.Equal("SimpleAnimation", simpleModel.animation.clip.name);
 	}
 
 	[Fact]

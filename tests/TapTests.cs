@@ -58,12 +58,13 @@ public class TapTests : AppTest {
 	[Fact]
 	public void EachMythHighlightsOnlyItsOwnParts() {
 		Launch();
-		Do("track PowerfulImageTarget TRACKED", "tap PowerfulMythTwo");
+		Do("track PowerfulImageTarget TRACKED", "track SimpleImageTarget TRACKED", "tap PowerfulMythTwo");
 		Assert.All(Parts("Powerful"), part => Assert.False(part.shouldBeVisible));
 		Do("wait 5.2", "tap PowerfulMythThree");
 		Assert.Equal(3, Get<Panel>("Powerful Panel").subPanelState);
 		Assert.True(Parts("Powerful")[0].shouldBeVisible);
 		Assert.False(Parts("Powerful")[1].shouldBeVisible);
+		Assert.False(Parts("Simple")[0].shouldBeVisible);
 	}
 
 	[Fact]
