@@ -53,10 +53,8 @@ public class ResolutionSwitchController : MonoBehaviour {
 			ReplacementInstructionsTexture = Resources.Load("GUI/iOS/SHD/" + InstructionsTextureName, typeof(Texture2D)) as Texture2D;
 			ReplacementHandPhoneTexture = Resources.Load("GUI/iOS/SHD/" + HandPhoneTextureName, typeof(Texture2D)) as Texture2D;
 			// Integer arithmetic: the multiply happens before the divide, so 720 × 16 / 15 = 768
-			// exactly. The float cast only rounds a value already truncated.
-			var rat = mRoot.manualHeight * 16/15;
-			int val = Mathf.RoundToInt((float)rat);
-			mRoot.manualHeight = val;
+			// exactly. RoundToInt only rounds a value already truncated.
+			mRoot.manualHeight = Mathf.RoundToInt(mRoot.manualHeight * 16/15);
 			Debug.Log("Setting atlas texture to SHD");
 			
 		} else if (screenHeight >= HDResolutionCutOff) {
@@ -67,9 +65,7 @@ public class ResolutionSwitchController : MonoBehaviour {
 			// HD heights from 1024 to 2047 get the same manualHeight enlargement as SHD; heights
 			// from 960 to 1023 do not.
 			if(Screen.height >= 1024){
-				var ratio = mRoot.manualHeight * 16/15;
-				int newVal = Mathf.RoundToInt((float)ratio);
-				mRoot.manualHeight = newVal;
+				mRoot.manualHeight = Mathf.RoundToInt(mRoot.manualHeight * 16/15);
 			}
 			Debug.Log("Setting atlas texture to HD");
 		} else {
