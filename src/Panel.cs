@@ -216,8 +216,8 @@ public class Panel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The panel turns a quarter turn: RotateBy takes fractions of a full revolution, so 1/2 of the
-	/// forward axis is 0.5 × 180° = 90°. The 4 s wait matches the tween time, so isPanelRotating
+	/// The panel turns half a turn: RotateBy takes fractions of a full revolution, so 1/2 of the
+	/// forward axis is 0.5 × 360° = 180°. The 4 s wait matches the tween time, so isPanelRotating
 	/// covers the whole turn.
 	/// </summary>
 	public IEnumerator RotatePanel (string direction) {
@@ -243,8 +243,8 @@ public class Panel : MonoBehaviour {
 			switch (audioClip) {
 			case "PowerfulMythOne":
 				audio.clip = powerfulAudio[0];
-				// Parts fade in after 1 s. The last argument is the clip length minus 1 s, but the
-				// highlight methods do not use their delay or time.
+				// The arguments ask for a fade-in after 1 s for the clip length minus 1 s, but the
+				// highlight methods do not use their delay or time, so parts fade in at once.
 				HighlightAllComponents("Powerful", 1.0f, powerfulAudio[0].length - 1.0f);
 				break;
 			case "PowerfulMythTwo":

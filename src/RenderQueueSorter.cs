@@ -8,8 +8,8 @@ public class RenderQueueSorter : MonoBehaviour {
 	public QueueGroup[] queueGroups;
 	
 	void Awake () {
-		// queuesSet is never set to true in the code shown, so this branch never runs and each
-		// instance reapplies the queues.
+		// queuesSet is never set to true, so this branch never runs and each instance reapplies
+		// the queues.
 		if (queuesSet) {
 			Destroy(this);
 			return;
