@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 1, 2 and 10: the scene load, analytics and the resolution switch.
+// The scene load, analytics and the resolution switch.
 public class LoadingTests : AppTest {
 	[Fact]
 	public void LoadSceneLoadsARSceneOnceBehindTheProgressDialog() {

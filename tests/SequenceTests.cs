@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 and 8: the animated objects and the wheel loaders.
+// The animated objects and the wheel loaders.
 public class SequenceTests : AppTest {
 	[Fact]
 	public void TheAnimatedSequenceFadesPlaysItsEventsAndEndsWithTheNarration() {

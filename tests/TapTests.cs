@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 5, 6 and 9: panels, myths and logos, tapped at their screen spots.
+// Panels, myths and logos, tapped at their screen spots.
 public class TapTests : AppTest {
 	[Fact]
 	public void ATapTurnsAPanelAndItsCloseButtonTurnsItBack() {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 3, 4, 11 and 12: tracking, part visibility, render queues and the AR kit's tap event.
+// Tracking, part visibility, render queues and the AR kit's tap event.
 public class TrackingTests : AppTest {
 	[Fact]
 	public void TrackingFoundShowsTheTargetsContentAndLostHidesIt() {
