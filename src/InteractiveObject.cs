@@ -47,7 +47,7 @@ public class InteractiveObject : MonoBehaviour {
 	
 	/// <summary>
 	/// This script plays a non-looping first part of the animation, then triggers another looping animation.
-	/// Consider the FSX to animate the intro animation plus the consecutive rotation.
+	/// Consider the FBX to animate the intro animation plus the consecutive rotation.
 	/// </summary>
 	void PlayAnimation(GameObject g) {	
 		
